@@ -196,7 +196,7 @@ namespace LotusMail
 				_pIsSucceed=false;
 				// pErrorMessage is not cleared after a successful send, so an older message may
 				// remain.
-				_pErrorMessage=ex.Message.ToString();
+				_pErrorMessage=ex.Message;
 			}
 		}
 	}
