@@ -123,8 +123,7 @@ namespace LotusMail
 				{
 					// "a,b" gives a two-item list; spaces after commas are kept, so "a, b" gives "
 					// b" as the second name.
-					string[] sendtolist=_pSendto.Split(split);
-					NotesDoc.ReplaceItemValue("sendto",sendtolist);
+					NotesDoc.ReplaceItemValue("sendto",_pSendto.Split(split));
 				}
 				else 
 					NotesDoc.ReplaceItemValue("sendto",_pSendto);
@@ -134,8 +133,7 @@ namespace LotusMail
 				{
 					// An empty copy list takes the else branch, so "copyto" is written as an empty
 					// string, not left out.
-					string[] copytolist=_pCopyto.Split(split);
-					NotesDoc.ReplaceItemValue("copyto",copytolist);
+					NotesDoc.ReplaceItemValue("copyto",_pCopyto.Split(split));
 				}
 				else 
 					NotesDoc.ReplaceItemValue("copyto",_pCopyto);
@@ -143,8 +141,7 @@ namespace LotusMail
 				//beingset blind carbon copy
 				if(_pBlindCopyto.IndexOf(",")!=-1)
 				{
-					string[] blindcopytolist=_pBlindCopyto.Split(split);
-					NotesDoc.ReplaceItemValue("BlindCopyto",blindcopytolist);
+					NotesDoc.ReplaceItemValue("BlindCopyto",_pBlindCopyto.Split(split));
 				}
 				else 
 					NotesDoc.ReplaceItemValue("BlindCopyto",_pBlindCopyto);
