@@ -180,10 +180,10 @@ namespace LotusMail
 				}
 				NotesDoc.SaveMessageOnSend = false;//save email or not 
 				//endset
-				object hidden="";
+				object recipients="";
 				// Passing false sends without attaching the form; recipients come from the sendto,
 				// copyto and BlindCopyto items.
-				NotesDoc.Send(false,ref hidden);
+				NotesDoc.Send(false,ref recipients);
 				// This is only reached after Send returns; an earlier error goes to the catch and
 				// leaves the previous error message replaced.
 				_pIsSucceed=true;
