@@ -121,8 +121,8 @@ namespace LotusMail
 				//beingset recipient
 				if(_pSendto.IndexOf(",")!=-1)
 				{
-					// "a,b" gives a two-item list; spaces after commas are kept, so "a, b" gives "
-					// b" as the second name.
+					// "a,b" gives a two-item list; spaces after commas are kept, so "a, b" gives
+					// " b" as the second name.
 					NotesDoc.ReplaceItemValue("sendto",_pSendto.Split(split));
 				}
 				else 
@@ -148,7 +148,7 @@ namespace LotusMail
 				//endset
 				NotesDoc.ReplaceItemValue("from","Mailmanage@dalbero.com");
 				NotesDoc.ReplaceItemValue("subject",_pSubject);
-				//design function 1 beingset: mail body format, plain text or html format
+				//beingset: mail body format, plain text or html format
 				if(_pHtmlFormat)
 				{
 					NotesMIMEEntity NotesMimeEntity=NotesDoc.CreateMIMEEntity("Body");
@@ -184,8 +184,8 @@ namespace LotusMail
 				// Passing false sends without attaching the form; recipients come from the sendto,
 				// copyto and BlindCopyto items.
 				NotesDoc.Send(false,ref recipients);
-				// This is only reached after Send returns; an earlier error goes to the catch and
-				// leaves the previous error message replaced.
+				// This is only reached after Send returns; an earlier error goes to the catch
+				// instead.
 				_pIsSucceed=true;
 			}
 			catch(Exception ex)
